@@ -317,6 +317,17 @@ namespace VIMS
                             max_width = (Int16)name_lbl.Width;
                         }
                     }
+                }
+            }
+
+            //sizes every name and separator to the widest name of the menu
+            foreach (Object o in list)
+            {
+                item = o as CustomMenuItem;
+
+                if (!item.IsLine())
+                {
+                    name_lbl = item.GetNameLabel();
                     name_lbl.AutoSize = false;
                     Size newsize = new Size(max_width, 20);
                     name_lbl.Size = newsize;

@@ -23,11 +23,12 @@ public class OBROTOMenuTests
     //a menu with two items, a separator and a third item
     void NewMenu(string menu_name)
     {
+        MyDelegateFunction record_call = (menu, item) => last_call = menu + "/" + item;
         manager.newMenu(menu_name, images);
-        manager.addMenuItem(menu_name, 0, 1, "Open", "Ctrl+O", (menu, item) => last_call = menu + "/" + item);
-        manager.addMenuItem(menu_name, 0, 1, "Save", "Ctrl+S", (menu, item) => last_call = menu + "/" + item);
+        manager.addMenuItem(menu_name, 0, 1, "Open", "Ctrl+O", record_call);
+        manager.addMenuItem(menu_name, 0, 1, "Save", "Ctrl+S", record_call);
         manager.addMenuItemsSeparator(menu_name);
-        manager.addMenuItem(menu_name, 0, 1, "Quit", "", (menu, item) => last_call = menu + "/" + item);
+        manager.addMenuItem(menu_name, 0, 1, "Quit", "", record_call);
     }
 
     //shows the menu under a label of its name on a form of the caller's

@@ -121,6 +121,14 @@ public class OBROTOMenuTests
         Assert.InRange(frm.Left, 400, 401);
         Assert.InRange(frm.Top - new Label().Height, 300, 301);
         Assert.Equal("  Open", Item(frm, "Open").Text);
+
+        //a later call, also after a label has shown the menu, reuses the form with its items
+        ShowOnLabel("Point");
+        manager.showMenu(new Point(200, 100), "Point");
+        Pump(50);
+        Assert.Same(frm, Shown());
+        Assert.InRange(frm.Left, 200, 201);
+        Assert.Equal("  Open", Item(frm, "Open").Text);
     }
 
     [Fact]
@@ -133,6 +141,14 @@ public class OBROTOMenuTests
         Assert.False(frm.Visible);
         Assert.Equal("Click/Save", last_call);
         Assert.Equal(BorderStyle.None, lbl.BorderStyle);
+
+        //an item with no callback only hides the menu
+        manager.addMenuItem("Click", 0, 1, "Close", "", null);
+        manager.showMenu(new Point(300, 300), "Click");
+        Pump(50);
+        frm = Shown();
+        Raise(Item(frm, "Close"), "Click");
+        Assert.False(frm.Visible);
     }
 
     [Fact]
@@ -154,6 +170,14 @@ public class OBROTOMenuTests
         Assert.Equal("CascadeRecent/Quit", last_call);
         Assert.False(sub_frm.Visible);
         Assert.False(frm.Visible);
+
+        //shown at a point too, the sub menu still has its items when the cascade opens it again
+        manager.showMenu(new Point(300, 300), "CascadeRecent");
+        Pump(50);
+        ShowOnLabel("Cascade");
+        Raise(parent_lbl, "MouseEnter");
+        Assert.True(sub_frm.Visible);
+        Assert.Equal("  Quit", Item(sub_frm, "Quit").Text);
     }
 
     [Fact]

@@ -14,6 +14,8 @@ namespace VIMS
         //hashtable for storing the menu forms created for each triggering control
         private Hashtable menuform_store;
 
+        //labels made for the menus shown at a screen point, one for each menu
+        Hashtable pointlabel_store;
 
         Hashtable menu_store;
 
@@ -25,6 +27,7 @@ namespace VIMS
         private OBROTOMenuManager() {
             menu_store = new Hashtable();
             menuform_store = new Hashtable();
+            pointlabel_store = new Hashtable();
             open_obroto_menu_forms = new ArrayList();
         }
 
@@ -188,6 +191,8 @@ namespace VIMS
             else
             {
                 frm = menuform_store[cntrl] as OBROTOMenuForm;
+                //takes back the items that a later form of the same menu has taken
+                AddMenuItems2Panel(frm.GetImagesPanel(), frm.GetTextPanel(), GetMenuItems(cntrl.Text.Trim()));
                 Prepare2ShowMenu(frm, cntrl);
             }
 
@@ -204,8 +209,13 @@ namespace VIMS
 
         public void showMenu(Point location, String menuname)
         {
-            Label cntrl = new Label();
-            cntrl.Text = menuname;
+            Label cntrl = pointlabel_store[menuname] as Label;
+            if (cntrl == null)
+            {
+                cntrl = new Label();
+                cntrl.Text = menuname;
+                pointlabel_store.Add(menuname, cntrl);
+            }
             cntrl.Location = location;
 
             showMenu(cntrl, menuname);
@@ -653,6 +663,7 @@ namespace VIMS
                 else
                 {
                     frm2 = menuform_store[lbl] as OBROTOMenuForm;
+                    AddMenuItems2Panel(frm2.GetImagesPanel(), frm2.GetTextPanel(), GetMenuItems(lbl_name));
                     Prepare2ShowSubMenu(frm2, lbl);
                 }
 

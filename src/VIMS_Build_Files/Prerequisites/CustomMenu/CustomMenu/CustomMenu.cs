@@ -262,7 +262,8 @@ namespace VIMS
             menu_form.Enabled = false;
             menu_form.Enabled = true;
             string name = name_label.Tag as string;
-            mcbf( menu_name, name);
+            if( mcbf != null )
+                mcbf( menu_name, name);
         }
 
         void Lbl_Enter( object sender,EventArgs e )

@@ -443,7 +443,7 @@ namespace VIMS
             screen_h = (Int16)Screen.PrimaryScreen.Bounds.Height;
             screen_w = (Int16)Screen.PrimaryScreen.Bounds.Width;//length
 
-            menu_right_x = (Int32)(mnu_top_x + mnu_width);
+            menu_right_x = mnu_top_x + mnu_width;
             // the four below are ordered with priority
             if ((menu_right_x < screen_w) && ((menu_height + mnu_bottom_y) < screen_h))
             {
@@ -496,7 +496,7 @@ namespace VIMS
             screen_h = (Int16)Screen.PrimaryScreen.Bounds.Height;
             screen_w = (Int16)Screen.PrimaryScreen.Bounds.Width;
 
-            menu_right_x = (Int32)(mnu_top_x + mnu_width);
+            menu_right_x = mnu_top_x + mnu_width;
             // the four below are ordered with priority
             if ((menu_right_x < screen_w) && ((menu_height + mnu_bottom_y) < screen_h))
             {

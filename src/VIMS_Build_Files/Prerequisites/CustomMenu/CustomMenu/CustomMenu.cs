@@ -306,11 +306,9 @@ namespace VIMS
                 Tp = true;
             else 
             {
-                int y = ( label.Height - 3 );
-                if( e.Y > y )
+                if( e.Y > label.Height - 3 )
                 {
-                    int Height =  ( menu_form.Height - 6 );
-                    if( rect.Bottom > Height )
+                    if( rect.Bottom > menu_form.Height - 6 )
                         Bm = true;
                 }
             }
@@ -329,11 +327,9 @@ namespace VIMS
                 Tp = true;
             else
             {
-                int y = ( label.Height - 3 );
-                if( e.Y > y )
+                if( e.Y > label.Height - 3 )
                 {
-                    int Height = ( menu_form.Height - 6 );
-                    if( rect.Bottom > Height )
+                    if( rect.Bottom > menu_form.Height - 6 )
                         Bm = true;
                 }
             }
@@ -355,11 +351,9 @@ namespace VIMS
                 Tp = true;
             else 
             {
-                int y = ( label.Height - 3 );
-                if( e.Y > y )
+                if( e.Y > label.Height - 3 )
                 {
-                    int Height =  ( menu_form.Height - 6 );
-                    if( rect.Bottom > Height )
+                    if( rect.Bottom > menu_form.Height - 6 )
                         Bm = true;
                 }
             }
@@ -367,19 +361,18 @@ namespace VIMS
 
         private void Lbl_Leave( object sender,EventArgs e )
         {
-            bool test = true;
             ((( sender as Label).Parent.Parent.Parent as OBROTOMenuForm).Tag as MenuInfo).SetLastAction(LASTACTION.LEFT);
             ((( sender as Label ).Parent.Parent.Parent as OBROTOMenuForm).Tag as MenuInfo).SetLastVisitedLabel( sender as Label );
             image_label.BackColor = System.Drawing.Color.Transparent;
             name_label.BackColor = System.Drawing.Color.Transparent;
             shortcut_label.BackColor = System.Drawing.Color.Transparent;
             image_label.ImageIndex = base_index;
-            if( Lt == test || Rt == test || Tp == test || Bm == test )
+            if( Lt || Rt || Tp || Bm )
             {
                 OBROTOMenuForm menu_form = (sender as Label).Parent.Parent.Parent as OBROTOMenuForm ;
                 menu_form.Hide();
                 MenuInfo menu_info = (MenuInfo)menu_form.Tag;
-                if( Rt == test || Tp == test || Bm == test )
+                if( Rt || Tp || Bm )
                 {
                     OBROTOMenuForm parent_form = menu_info.GetParentMenuForm();
                     if( parent_form != null )
@@ -446,11 +439,9 @@ namespace VIMS
                 Tp = true;
             else
             {
-                int y = ( label.Height - 3 );
-                if( e.Y > y )
+                if( e.Y > label.Height - 3 )
                 {
-                    int Height = ( menu_form.Height - 6 );
-                    if( rect.Bottom > Height )
+                    if( rect.Bottom > menu_form.Height - 6 )
                         Bm = true;
                 }
             }
@@ -458,7 +449,6 @@ namespace VIMS
 
         void Lbl_Menu_Leave( object sender,EventArgs e )
         {
-            bool test = true;
             image_label.BackColor = System.Drawing.Color.Transparent;
             name_label.BackColor = System.Drawing.Color.Transparent;
             shortcut_label.BackColor = System.Drawing.Color.Transparent;
@@ -468,7 +458,7 @@ namespace VIMS
             MenuInfo menu_info = ( label.Parent.Parent.Parent as OBROTOMenuForm ).Tag as MenuInfo;
             menu_info.SetLastAction(LASTACTION.LEFT);
             menu_info.SetLastVisitedLabel(label);
-            if( Lt == test || Tp == test || Bm == test )
+            if( Lt || Tp || Bm )
             {
                 OBROTOMenuForm menu_form = (sender as Label).Parent.Parent.Parent as OBROTOMenuForm;
                 menu_form.Hide();

@@ -267,14 +267,14 @@ namespace VIMS
         }
 
         //resizes the panel according to the number of menu items in it
-        private void ResizePanel(OBROTOMenuForm mncntrl, Panel panel, String panel_name)
+        private void ResizePanel(OBROTOMenuForm mncntrl, Panel panel, String menu_name)
         {
             ArrayList list_of_items;
             Int16 height = 0;
             CustomMenuItem item;
             Int16 maxw = 0;
 
-            if ((list_of_items = (menu_store[panel_name] as OBROTOMenu).getMenuItemList()) != null)
+            if ((list_of_items = (menu_store[menu_name] as OBROTOMenu).getMenuItemList()) != null)
             {
 
                 foreach (Object o in list_of_items)

@@ -116,11 +116,12 @@ namespace VIMS
         short selcted_index;
         bool is_line;
         Color highlight_colour;
-        bool Lt;
-        bool Rt;
-        bool Tp;
-        bool Bm;
-        MyDelegateFunction   mcbf;
+        //the mouse is at that edge of the menu, so leaving the item there closes the menu
+        bool at_left_edge;
+        bool at_right_edge;
+        bool at_top_edge;
+        bool at_bottom_edge;
+        MyDelegateFunction   callback_function;
         string menu_name;
 
         public CustomMenuItem( ImageList img_lst, 
@@ -201,7 +202,7 @@ namespace VIMS
             name_label =  new Label();
             shortcut_label = new Label();
             menu_name = menuname;
-            mcbf = callbackfunction;
+            callback_function = callbackfunction;
             image_label.BackColor = System.Drawing.Color.Transparent;
             name_label.BackColor = System.Drawing.Color.Transparent;
             shortcut_label.BackColor = System.Drawing.Color.Transparent;
@@ -262,8 +263,8 @@ namespace VIMS
             menu_form.Enabled = false;
             menu_form.Enabled = true;
             string name = name_label.Tag as string;
-            if( mcbf != null )
-                mcbf( menu_name, name);
+            if( callback_function != null )
+                callback_function( menu_name, name);
         }
 
         void Lbl_Enter( object sender,EventArgs e )
@@ -293,68 +294,68 @@ namespace VIMS
 
         private void LblImg_Move( object sender,MouseEventArgs e )
         {
-            Lt = false;
-            Rt = false;
-            Tp = false;
-            Bm = false;
+            at_left_edge = false;
+            at_right_edge = false;
+            at_top_edge = false;
+            at_bottom_edge = false;
             System.Windows.Forms.Label label = ( System.Windows.Forms.Label ) sender;
             OBROTOMenuForm menu_form = ( label.Parent.Parent.Parent as OBROTOMenuForm );
             System.Drawing.Rectangle rect = label.Bounds;
             if( e.X  < 4 )
-                Lt = true;
+                at_left_edge = true;
             else if( e.Y  < 2 && rect.Top < 2 )
-                Tp = true;
+                at_top_edge = true;
             else 
             {
                 if( e.Y > label.Height - 3 )
                 {
                     if( rect.Bottom > menu_form.Height - 6 )
-                        Bm = true;
+                        at_bottom_edge = true;
                 }
             }
         }
 
         private void LblName_Move( object sender,MouseEventArgs e )
         {
-            Lt = false;
-            Rt = false;
-            Tp = false;
-            Bm = false;
+            at_left_edge = false;
+            at_right_edge = false;
+            at_top_edge = false;
+            at_bottom_edge = false;
             System.Windows.Forms.Label label = ( System.Windows.Forms.Label ) sender;
             OBROTOMenuForm menu_form = label.Parent.Parent.Parent as OBROTOMenuForm;
             System.Drawing.Rectangle rect = label.Bounds;
             if( e.Y  < 2 && rect.Top < 2 )
-                Tp = true;
+                at_top_edge = true;
             else
             {
                 if( e.Y > label.Height - 3 )
                 {
                     if( rect.Bottom > menu_form.Height - 6 )
-                        Bm = true;
+                        at_bottom_edge = true;
                 }
             }
         }
 
         private void LblShrtCt_Move( object sender,MouseEventArgs e )
         {
-            Lt = false;
-            Rt = false;
-            Tp = false;
-            Bm = false;
+            at_left_edge = false;
+            at_right_edge = false;
+            at_top_edge = false;
+            at_bottom_edge = false;
             System.Windows.Forms.Label label = ( System.Windows.Forms.Label ) sender;
             OBROTOMenuForm menu_form = label.Parent.Parent.Parent as OBROTOMenuForm;
             System.Drawing.Rectangle rect = label.Bounds;
             int x1 = ( label.Width - 8 );
             if( e.X > x1 )
-                Rt = true;
+                at_right_edge = true;
             else if( e.Y  < 2 && rect.Top < 2 )
-                Tp = true;
+                at_top_edge = true;
             else 
             {
                 if( e.Y > label.Height - 3 )
                 {
                     if( rect.Bottom > menu_form.Height - 6 )
-                        Bm = true;
+                        at_bottom_edge = true;
                 }
             }
         }
@@ -367,12 +368,12 @@ namespace VIMS
             name_label.BackColor = System.Drawing.Color.Transparent;
             shortcut_label.BackColor = System.Drawing.Color.Transparent;
             image_label.ImageIndex = base_index;
-            if( Lt || Rt || Tp || Bm )
+            if( at_left_edge || at_right_edge || at_top_edge || at_bottom_edge )
             {
                 OBROTOMenuForm menu_form = (sender as Label).Parent.Parent.Parent as OBROTOMenuForm ;
                 menu_form.Hide();
                 MenuInfo menu_info = (MenuInfo)menu_form.Tag;
-                if( Rt || Tp || Bm )
+                if( at_right_edge || at_top_edge || at_bottom_edge )
                 {
                     OBROTOMenuForm parent_form = menu_info.GetParentMenuForm();
                     if( parent_form != null )
@@ -428,21 +429,21 @@ namespace VIMS
 
         void LblExpand_Move( object sender,MouseEventArgs e )
         {
-            Lt = false;
-            Rt = false;
-            Tp = false;
-            Bm = false;
+            at_left_edge = false;
+            at_right_edge = false;
+            at_top_edge = false;
+            at_bottom_edge = false;
             System.Windows.Forms.Label label = ( System.Windows.Forms.Label ) sender;
             OBROTOMenuForm menu_form = label.Parent.Parent.Parent as OBROTOMenuForm;
             System.Drawing.Rectangle rect = label.Bounds;
             if( e.Y <  2 && rect.Top < 2 )
-                Tp = true;
+                at_top_edge = true;
             else
             {
                 if( e.Y > label.Height - 3 )
                 {
                     if( rect.Bottom > menu_form.Height - 6 )
-                        Bm = true;
+                        at_bottom_edge = true;
                 }
             }
         }
@@ -458,7 +459,7 @@ namespace VIMS
             MenuInfo menu_info = ( label.Parent.Parent.Parent as OBROTOMenuForm ).Tag as MenuInfo;
             menu_info.SetLastAction(LASTACTION.LEFT);
             menu_info.SetLastVisitedLabel(label);
-            if( Lt || Tp || Bm )
+            if( at_left_edge || at_top_edge || at_bottom_edge )
             {
                 OBROTOMenuForm menu_form = (sender as Label).Parent.Parent.Parent as OBROTOMenuForm;
                 menu_form.Hide();
